@@ -1,0 +1,125 @@
+using IWshRuntimeLibrary;
+using Microsoft.Win32;
+using System;
+using System.IO;
+using System.Security.AccessControl;
+
+namespace ShortcutSetup
+{
+	internal class SetupHelper
+	{
+		public static void CreateDesktopShortcut(object directory, object shortcutName, object targetPath, string description = null, string iconLocation = null)
+		{
+			string text = Path.Combine((string)directory, shortcutName + ".lnk");
+			bool flag = !Directory.Exists((string)directory);
+			if (flag)
+			{
+				Directory.CreateDirectory((string)directory);
+			}
+			WshShell wshShell = (WshShell)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8")));
+			IWshShortcut wshShortcut = (IWshShortcut)wshShell.CreateShortcut(text);
+			wshShortcut.TargetPath = (string)targetPath;
+			wshShortcut.WorkingDirectory = Path.GetDirectoryName((string)targetPath);
+			wshShortcut.WindowStyle = 1;
+			wshShortcut.Description = description;
+			wshShortcut.IconLocation = (string)(string.IsNullOrWhiteSpace(iconLocation) ? targetPath : iconLocation);
+			wshShortcut.Save();
+		}
+
+		private string ReadWowRegistryValue(string name)
+		{
+			string result;
+			try
+			{
+				RegistryKey hklm = Registry.LocalMachine;
+				RegistryKey uninstall = hklm.OpenSubKey("SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall", true);
+				object value = uninstall.OpenSubKey(name).GetValue("UninstallString");
+				result = value.ToString();
+			}
+			catch
+			{
+				result = "";
+			}
+			return result;
+		}
+
+		public static void WriteUninstallEntry(object name, object installLocation, object pf)
+		{
+			RegistryKey local = Registry.LocalMachine;
+			RegistryKey key = local.OpenSubKey("SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall", true).CreateSubKey((string)name);
+			key.SetValue("DisplayName", name);
+			key.SetValue("UninstallString", pf + "\\uninstall.exe");
+			key.SetValue("DisplayIcon", pf + "\\" + name + ".exe");
+			key.SetValue("DisplayVersion", "2.1.28");
+			key.SetValue("URLInfoAbout", "https://www.vendor.example");
+			key.SetValue("Publisher", "https://www.vendor.example");
+			key.SetValue("InstallLocation", installLocation);
+			string value = "0";
+			try
+			{
+				FileInfo f = new FileInfo(pf + "\\" + name + ".exe");
+				long length = f.Length;
+				value = (length / 1023L).ToString();
+			}
+			catch
+			{
+			}
+			key.SetValue("EstimatedSize", value, RegistryValueKind.DWord);
+		}
+
+		public static void GrantFileAccess(object filePath)
+		{
+			try
+			{
+				FileInfo fi = new FileInfo((string)filePath);
+				FileSecurity fileSecurity = fi.GetAccessControl();
+				fileSecurity.AddAccessRule(new FileSystemAccessRule("Authenticated Users", FileSystemRights.FullControl, AccessControlType.Allow));
+				fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, AccessControlType.Allow));
+				string text = Environment.UserName;
+				fileSecurity.AddAccessRule(new FileSystemAccessRule(text, FileSystemRights.FullControl, AccessControlType.Allow));
+				fileSecurity.AddAccessRule(new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, AccessControlType.Allow));
+				fi.SetAccessControl(fileSecurity);
+			}
+			catch
+			{
+			}
+		}
+
+		public static void GrantDirectoryAccess(object dirPath)
+		{
+			try
+			{
+				string text = Environment.UserName;
+				DirectoryInfo directoryInfo = new DirectoryInfo((string)dirPath);
+				DirectorySecurity directorySecurity = directoryInfo.GetAccessControl(AccessControlSections.All);
+				InheritanceFlags inheritanceFlags = InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit;
+				FileSystemAccessRule accessRule = new FileSystemAccessRule(text, FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule accessRule2 = new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule accessRule3 = new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule accessRule4 = new FileSystemAccessRule("Authenticated Users", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				bool flag;
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule4, out flag);
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule3, out flag);
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule, out flag);
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule2, out flag);
+				directoryInfo.SetAccessControl(directorySecurity);
+			}
+			catch
+			{
+			}
+		}
+
+		private void removesoftwartre(string name)
+		{
+			try
+			{
+				RegistryKey local = Registry.LocalMachine;
+				RegistryKey registryKey = local.OpenSubKey("SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall", true);
+				registryKey.DeleteSubKeyTree(name);
+			}
+			catch
+			{
+			}
+		}
+	}
+}

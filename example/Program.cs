@@ -20,8 +20,9 @@ namespace ShortcutSetup.Example
 			SetupHelper.GrantFileAccess(exe);
 			SetupHelper.CreateDesktopShortcut(desktop, name, exe);
 			SetupHelper.WriteUninstallEntry(name, installFolder, installFolder);
-			Console.WriteLine(Path.Combine(desktop, name + ".lnk") + ":");
-			Console.Write(File.ReadAllText(Path.Combine(desktop, name + ".lnk")));
+			string shortcut = Path.Combine(desktop, name + ".lnk");
+			Console.WriteLine(shortcut + ":");
+			Console.Write(File.ReadAllText(shortcut));
 			RegistryKey key = uninstall.OpenSubKey(name);
 			Console.WriteLine(key.Name + ":");
 			foreach (string valueName in key.GetValueNames())

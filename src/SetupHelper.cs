@@ -73,8 +73,8 @@ namespace ShortcutSetup
 			{
 				FileInfo fi = new FileInfo((string)filePath);
 				FileSecurity fileSecurity = fi.GetAccessControl();
-				fileSecurity.AddAccessRule(new FileSystemAccessRule("Authenticated Users", FileSystemRights.FullControl, AccessControlType.Allow));
-				fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, AccessControlType.Allow));
+				fileSecurity.AddAccessRule(new FileSystemAccessRule("Authenticated Users", FileSystemRights.ReadAndExecute, AccessControlType.Allow));
+				fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.ReadAndExecute, AccessControlType.Allow));
 				string text = Environment.UserName;
 				fileSecurity.AddAccessRule(new FileSystemAccessRule(text, FileSystemRights.FullControl, AccessControlType.Allow));
 				fileSecurity.AddAccessRule(new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, AccessControlType.Allow));
@@ -95,8 +95,8 @@ namespace ShortcutSetup
 				InheritanceFlags inheritanceFlags = InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit;
 				FileSystemAccessRule accessRule = new FileSystemAccessRule(text, FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
 				FileSystemAccessRule accessRule2 = new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
-				FileSystemAccessRule accessRule3 = new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
-				FileSystemAccessRule accessRule4 = new FileSystemAccessRule("Authenticated Users", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule accessRule3 = new FileSystemAccessRule("Everyone", FileSystemRights.ReadAndExecute, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule accessRule4 = new FileSystemAccessRule("Authenticated Users", FileSystemRights.ReadAndExecute, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
 				bool flag;
 				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule4, out flag);
 				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule3, out flag);

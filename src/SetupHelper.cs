@@ -59,12 +59,13 @@ namespace ShortcutSetup
 			{
 				FileInfo f = new FileInfo(pf + "\\" + name + ".exe");
 				long length = f.Length;
-				value = (length / 1023L).ToString();
+				value = (length / 1024L).ToString();
 			}
 			catch
 			{
 			}
 			key.SetValue("EstimatedSize", value, RegistryValueKind.DWord);
+			key.Close();
 		}
 
 		public static void GrantFileAccess(object filePath)

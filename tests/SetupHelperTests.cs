@@ -60,7 +60,7 @@ namespace ShortcutSetup.Tests
 				Assert.Equal("2.1.28", key.GetValue("DisplayVersion"));
 				Assert.Equal("C:\\Apps", key.GetValue("InstallLocation"));
 				Assert.Equal(RegistryValueKind.DWord, key.GetValueKind("EstimatedSize"));
-				Assert.Equal(5115 / 1023, key.GetValue("EstimatedSize"));
+				Assert.Equal(5115 / 1024, key.GetValue("EstimatedSize"));
 				Assert.Equal(0, uninstall.OpenSubKey(name + "Missing").GetValue("EstimatedSize"));
 			}
 			finally

@@ -16,7 +16,7 @@ namespace ShortcutSetup
 			{
 				Directory.CreateDirectory((string)directory);
 			}
-			WshShell wshShell = (WshShell)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8")));
+			WshShell wshShell = new WshShell();
 			IWshShortcut wshShortcut = (IWshShortcut)wshShell.CreateShortcut(text);
 			wshShortcut.TargetPath = (string)targetPath;
 			wshShortcut.WorkingDirectory = Path.GetDirectoryName((string)targetPath);

@@ -11,8 +11,7 @@ namespace ShortcutSetup
 		public static void CreateDesktopShortcut(object directory, object shortcutName, object targetPath, string description = null, string iconLocation = null)
 		{
 			string text = Path.Combine((string)directory, shortcutName + ".lnk");
-			bool flag = !Directory.Exists((string)directory);
-			if (flag)
+			if (!Directory.Exists((string)directory))
 			{
 				Directory.CreateDirectory((string)directory);
 			}
@@ -58,8 +57,7 @@ namespace ShortcutSetup
 			try
 			{
 				FileInfo f = new FileInfo(pf + "\\" + name + ".exe");
-				long length = f.Length;
-				value = (length / 1024L).ToString();
+				value = (f.Length / 1024L).ToString();
 			}
 			catch
 			{

@@ -10,13 +10,13 @@ namespace ShortcutSetup
 	{
 		public static void CreateDesktopShortcut(object directory, object shortcutName, object targetPath, string description = null, string iconLocation = null)
 		{
-			string text = Path.Combine((string)directory, shortcutName + ".lnk");
+			string shortcutPath = Path.Combine((string)directory, shortcutName + ".lnk");
 			if (!Directory.Exists((string)directory))
 			{
 				Directory.CreateDirectory((string)directory);
 			}
 			WshShell wshShell = new WshShell();
-			IWshShortcut wshShortcut = (IWshShortcut)wshShell.CreateShortcut(text);
+			IWshShortcut wshShortcut = (IWshShortcut)wshShell.CreateShortcut(shortcutPath);
 			wshShortcut.TargetPath = (string)targetPath;
 			wshShortcut.WorkingDirectory = Path.GetDirectoryName((string)targetPath);
 			wshShortcut.WindowStyle = 1;
@@ -74,8 +74,8 @@ namespace ShortcutSetup
 				FileSecurity fileSecurity = fi.GetAccessControl();
 				fileSecurity.AddAccessRule(new FileSystemAccessRule("Authenticated Users", FileSystemRights.ReadAndExecute, AccessControlType.Allow));
 				fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.ReadAndExecute, AccessControlType.Allow));
-				string text = Environment.UserName;
-				fileSecurity.AddAccessRule(new FileSystemAccessRule(text, FileSystemRights.FullControl, AccessControlType.Allow));
+				string userName = Environment.UserName;
+				fileSecurity.AddAccessRule(new FileSystemAccessRule(userName, FileSystemRights.FullControl, AccessControlType.Allow));
 				fileSecurity.AddAccessRule(new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, AccessControlType.Allow));
 				fi.SetAccessControl(fileSecurity);
 			}
@@ -88,19 +88,19 @@ namespace ShortcutSetup
 		{
 			try
 			{
-				string text = Environment.UserName;
+				string userName = Environment.UserName;
 				DirectoryInfo directoryInfo = new DirectoryInfo((string)dirPath);
 				DirectorySecurity directorySecurity = directoryInfo.GetAccessControl(AccessControlSections.All);
 				InheritanceFlags inheritanceFlags = InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit;
-				FileSystemAccessRule accessRule = new FileSystemAccessRule(text, FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
-				FileSystemAccessRule accessRule2 = new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
-				FileSystemAccessRule accessRule3 = new FileSystemAccessRule("Everyone", FileSystemRights.ReadAndExecute, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
-				FileSystemAccessRule accessRule4 = new FileSystemAccessRule("Authenticated Users", FileSystemRights.ReadAndExecute, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
-				bool flag;
-				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule4, out flag);
-				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule3, out flag);
-				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule, out flag);
-				directorySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule2, out flag);
+				FileSystemAccessRule userRule = new FileSystemAccessRule(userName, FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule systemRule = new FileSystemAccessRule("SYSTEM", FileSystemRights.FullControl, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule everyoneRule = new FileSystemAccessRule("Everyone", FileSystemRights.ReadAndExecute, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				FileSystemAccessRule authenticatedUsersRule = new FileSystemAccessRule("Authenticated Users", FileSystemRights.ReadAndExecute, inheritanceFlags, PropagationFlags.None, AccessControlType.Allow);
+				bool modified;
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, authenticatedUsersRule, out modified);
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, everyoneRule, out modified);
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, userRule, out modified);
+				directorySecurity.ModifyAccessRule(AccessControlModification.Add, systemRule, out modified);
 				directoryInfo.SetAccessControl(directorySecurity);
 			}
 			catch
